@@ -48,6 +48,7 @@ namespace Intuit.SYBEVAN.DataHelper.CFMonitorService
 			// QBCFMonitorService
 			// 
 			this.ServiceName = QBCFMONITORSERVICE_NAME;
+			this.CanPauseAndContinue = true;
 			
 			Logger.SetRunFromService();
 		}
